@@ -17,7 +17,7 @@ namespace Unity.Networking.Editor
             string projectToAdd = GetRelativePath(path) + @"Editor\Unity.Networking.CodeGen\Unity.Networking.CodeGen.csproj";
 
             // Check whether project is in scope.
-            if (File.Exists(projectToAdd) == false)
+            if (File.Exists(projectToAdd.Replace('\\', Path.DirectorySeparatorChar)) == false)
             {
                 return content;
             }
@@ -33,7 +33,7 @@ namespace Unity.Networking.Editor
             newReferenceNode.Attributes["Include"].Value = projectToAdd;
             XmlAttribute condition = doc.CreateAttribute("Condition");
             // The reference only takes effect when the language version is 7.3.
-            condition.Value = " '$(LanguageVersion)' == '7.3'";
+            condition.Value = " '$(LangVersion)' == '7.3'";
             newReferenceNode.Attributes.Append(condition);
             referenceGroup.AppendChild(newReferenceNode);
 
