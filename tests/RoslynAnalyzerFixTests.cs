@@ -17,8 +17,8 @@ public class RoslynAnalyzerFixTests
         string folder = Directory.CreateTempSubdirectory().FullName;
         if (withAnalyzer)
         {
-            Directory.CreateDirectory(Path.Combine(folder, "Editor", "Unity.Networking.CodeGen"));
-            File.WriteAllText(Path.Combine(folder, "Editor", "Unity.Networking.CodeGen", "Unity.Networking.CodeGen.csproj"), "<Project />");
+            DirectoryInfo analyzerFolder = Directory.CreateDirectory(Path.Combine(folder, "Editor", "Unity.Networking.CodeGen"));
+            File.WriteAllText(Path.Combine(analyzerFolder.FullName, "Unity.Networking.CodeGen.csproj"), "<Project />");
         }
         return Path.Combine(folder, "Game.csproj");
     }
