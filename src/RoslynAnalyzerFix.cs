@@ -26,11 +26,16 @@ namespace Unity.Networking.Editor
 
             // Add Analyzer as a project reference
             XmlNode referenceGroup = doc.SelectSingleNode("//*[local-name()='ItemGroup'][ *[local-name()='ProjectReference'] ]");
-            XmlNode firstReferenceChild = referenceGroup.SelectSingleNode("*[local-name() = 'ProjectReference']");
+            if (referenceGroup == null)
+            {
+                // A project without references gets a group of its own for the analyzer reference.
+                referenceGroup = doc.DocumentElement.AppendChild(doc.CreateElement("ItemGroup", doc.DocumentElement.NamespaceURI));
+            }
+            XmlNode firstReferenceChild = referenceGroup.SelectSingleNode("*[local-name() = 'ProjectReference']") ?? doc.CreateElement("ProjectReference", doc.DocumentElement.NamespaceURI);
             // A deep copy of an existing reference keeps its namespace and child elements, so only
             // Include and Condition need changing.
             XmlNode newReferenceNode = firstReferenceChild.CloneNode(true);
-            newReferenceNode.Attributes["Include"].Value = projectToAdd;
+            ((XmlElement)newReferenceNode).SetAttribute("Include", projectToAdd);
             XmlAttribute condition = doc.CreateAttribute("Condition");
             // The reference only takes effect when the language version is 7.3.
             condition.Value = " '$(LangVersion)' == '7.3'";

@@ -31,6 +31,9 @@ public class RoslynAnalyzerFixTests
         Assert.Contains("<ProjectReference Include=\"" + path.Replace("Game.csproj", Analyzer)
             + "\" Condition=\" '$(LangVersion)' == '7.3'\"><Name>Other</Name></ProjectReference>", result);
         Assert.Contains("<DebugType>full</DebugType><!--Add LangVersion to opt out of C#G7--><LangVersion>7.3</LangVersion>", result);
+        string withoutReferences = Project("").Split("<ItemGroup>")[0] + "</Project>";
+        Assert.Contains("<ItemGroup><ProjectReference Include=\"" + path.Replace("Game.csproj", Analyzer) + "\" Condition=",
+            RoslynAnalyzerFix.OnGeneratedCSProject(path, withoutReferences));
     }
 
     [Fact]
