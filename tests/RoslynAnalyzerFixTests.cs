@@ -28,11 +28,12 @@ public class RoslynAnalyzerFixTests
     {
         string path = ProjectPath(true);
         string result = RoslynAnalyzerFix.OnGeneratedCSProject(path, Project(""));
-        Assert.Contains("<ProjectReference Include=\"" + path.Replace("Game.csproj", Analyzer)
+        string analyzerPath = path.Replace("Game.csproj", Analyzer);
+        Assert.Contains("<ProjectReference Include=\"" + analyzerPath
             + "\" Condition=\" '$(LangVersion)' == '7.3'\"><Name>Other</Name></ProjectReference>", result);
         Assert.Contains("<DebugType>full</DebugType><!--Add LangVersion to opt out of C#G7--><LangVersion>7.3</LangVersion>", result);
         string withoutReferences = Project("").Split("<ItemGroup>")[0] + "</Project>";
-        Assert.Contains("<ItemGroup><ProjectReference Include=\"" + path.Replace("Game.csproj", Analyzer) + "\" Condition=",
+        Assert.Contains("<ItemGroup><ProjectReference Include=\"" + analyzerPath + "\" Condition=",
             RoslynAnalyzerFix.OnGeneratedCSProject(path, withoutReferences));
     }
 
